@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class DontDestroyOnLoad : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+        // Keeps this object across scene loads. Reloading a scene that contains it adds another
+        // copy.
+        DontDestroyOnLoad(gameObject);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
