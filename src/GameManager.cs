@@ -159,6 +159,18 @@ public class GameManager : MonoBehaviour
         Paused = false;
     }
 
+    private void ResetTimeScale()
+    {
+        Time.timeScale = currentTimeScale;
+        SlowMotionActive = false;
+    }
+
+    private void ResetAutoCollect()
+    {
+        Time.timeScale = currentTimeScale;
+        AutoCollectActive = false;
+    }
+
     public void Transition(string gamemode)
     {
         // 1 for "classic", 2 for "90Degrees", 3 for every other mode name.
