@@ -14,6 +14,13 @@ public class ComboManager : MonoBehaviour
         effectManager = FindObjectOfType<EffectManager>();
     }
 
+    // This object is kept from the splash scene, where Start runs before any EffectManager exists;
+    // each game scene brings its own.
+    void OnLevelWasLoaded(int level)
+    {
+        effectManager = FindObjectOfType<EffectManager>();
+    }
+
     public void Combo(string color, bool match, Vector3 pos)
     {
         if(match)
