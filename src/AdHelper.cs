@@ -51,6 +51,7 @@ public class AdHelper : MonoBehaviour
             AnalyticsHelper analyticsHelper = FindObjectOfType<AnalyticsHelper>();
 
             Advertisement.Show();
+            analyticsHelper.AnalyticsAdShown();
             // Counts show calls, not completed views.
             adsShown++;
         }

@@ -64,7 +64,7 @@ public class GameState {
             // A score of 30 or more outside mixed mode unlocks the next level.
             if (score >= 30) {
                 int currentLevel = Values.GameModeToInt(gameMode);
-                string nextLevel = Values.GameModeToString(currentLevel);
+                string nextLevel = Values.GameModeToString(currentLevel + 1);
                 prefs.UnlockNewLevel(nextLevel);
             }
         }

@@ -14,14 +14,16 @@ public class ModeSelectButton : MonoBehaviour
     public Sprite greySelected;
 
     /// <summary>
-    /// Only the "selected" suffix changes the sprite, so orange and grey inputs still get the blue
-    /// sprites.
+    /// "blue", "orange" or "grey", each with an optional "Selected" suffix, picks the matching
+    /// sprite.
     /// </summary>
     public void SetSprite(string color)
     {
         bool selected = color.ToLower().Contains("selected");
 
-        GetComponent<Image>().sprite = selected ? blueSelected : blue;
+        GetComponent<Image>().sprite = color.StartsWith("orange") ? (selected ? orangeSelected : orange)
+            : color.StartsWith("grey") ? (selected ? greySelected : grey)
+            : (selected ? blueSelected : blue);
     }
 
 }

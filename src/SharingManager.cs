@@ -47,9 +47,9 @@ public class SharingManager : MonoBehaviour {
 	//Messaging
 	public void ShareViaMessagingService(){
 
-		// This share goes out without an analytics event, unlike the other channels.
 		m_messageShareComposer.Body = GetShareMessage ()+GetShareURL ();
 		NPBinding.Sharing.ShowView(m_messageShareComposer, FinishedSharing);
+		analyticsHelper.SharedViaMessaging ();
 
 	}
 

@@ -401,7 +401,7 @@ public class SoundtrackValues : MonoBehaviour {
 								colorBlue = !colorBlue;
 								s = gameMode.Equals ("classic") ? ( colorBlue ? "n2" : "n3" ) : ( colorBlue ? "nn2" : "nn3" );
 							} else {
-								change (2, ( UnityEngine.Random.Range (0f, 1f) < 0.5 ) );
+								s = change (2, ( UnityEngine.Random.Range (0f, 1f) < 0.5 ) );
 								count = 1;
 							}
 						} else {

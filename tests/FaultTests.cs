@@ -1,0 +1,82 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The faults of the first commit that gave wrong results (shared/gaps.md section 4).</summary>
+public class FaultTests
+{
+    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+    [Fact]
+    public void AClassicGameOfThirtyUnlocks90DegreesAndItsCounterShowsTheIcon()
+    {
+        GameHost host = Play.Menu();
+        GameState state = GameState.getInstance();
+        state.reset();
+        for (int i = 0; i < 30; i++) state.increaseScore();
+        state.GameOver();
+
+        PlayerPrefsManager prefs = PlayerPrefsManager.getInstance();
+        Assert.True(prefs.GetUnlockedLevel("90Degrees"));
+        Assert.False(prefs.GetUnlockedLevel("TapNHold"));
+        Assert.Single(Play.Events(), "levelUp");
+        state.GameOver();
+        Assert.Single(Play.Events(), "levelUp");
+
+        host.Run("click btn_play");
+        host.Wait(1.5f);
+        Assert.Equal("", Play.Text("counter_90Degrees"));
+        Assert.Equal(Values.COLOR_BASIC_WHITE, GameObject.Find("icon_90Degrees").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void ModeButtonsShowTheColourTheyAreGiven()
+    {
+        GameHost host = Play.Menu();
+        PlayerPrefsManager prefs = PlayerPrefsManager.getInstance();
+        prefs.AddGamesPlayed("90Degrees");
+        host.Run("click btn_play");
+        host.Wait(1.5f);
+        host.Run("click btn_90");
+
+        Assert.Equal("classic_orange", GameObject.Find("btn_classic").GetComponent<Image>().sprite.name);
+        Assert.Equal("90Degrees_greySelected", GameObject.Find("btn_90").GetComponent<Image>().sprite.name);
+        Assert.Equal("TapNHold_blue", GameObject.Find("btn_tapNHold").GetComponent<Image>().sprite.name);
+    }
+
+    [Fact]
+    public void AnAdShownIsReportedAndAProUsersSkippedAdIsNot()
+    {
+        Play.Menu();
+        Find<AdHelper>().ShowAd();
+        Assert.Equal(1, Advertisement.shown);
+        Assert.Single(Play.Events(), "ShowAd");
+
+        PlayerPrefsManager.getInstance().UnlockPro(false);
+        Find<AdHelper>().ShowAd();
+        Assert.Equal(1, Advertisement.shown);
+        Assert.Single(Play.Events(), "ShowAd");
+    }
+
+    [Fact]
+    public void SharingByMessagingIsReported()
+    {
+        Play.Menu();
+        string printed = Play.Printed(() => Find<SharingManager>().ShareViaMessagingService());
+        Assert.Contains("share via message: Just reached a score of", printed);
+        Assert.Contains("SharedViaMessaging", Play.Events());
+    }
+
+    [Fact]
+    public void NinetyDegreeValuesAtDifficultyThreeHoldNoPatternLetterB()
+    {
+        GameHost host = Play.Menu();
+        host.Wait(2);
+        SoundtrackValues values = Find<SoundtrackValues>();
+        for (int round = 0; round < 20; round++)
+            for (int loop = 0; loop < 8; loop++)
+                Assert.DoesNotContain('b', values.GetValues("sparks", loop, 3));
+    }
+}
