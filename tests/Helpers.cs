@@ -62,6 +62,45 @@ static class Play
         return condition();
     }
 
+    static float AngleOf(Vector3 p) { return Mathf.Atan2(p.y, p.x) / Mathf.PI * 180f; }
+
+    /// <summary>
+    /// Plays classic or 90Degrees as a player reading the screen: taps so that the nearest ball or
+    /// combo item coming in meets the player ball of its own colour (right turns clockwise, left
+    /// counter-clockwise). Stops when the run ends, the condition holds or the time is up.
+    /// </summary>
+    public static void AutoPlay(GameHost host, float seconds, Func<bool> until = null)
+    {
+        Dictionary<Obstacles, float> last = new Dictionary<Obstacles, float>();
+        int cooldown = 0;
+        for (float t = 0; t < seconds && Engine.ActiveScene == 4 && !(until != null && until()); t += GameHost.FrameTime)
+        {
+            Obstacles next = null;
+            float nearest = float.MaxValue;
+            foreach (Obstacles o in UnityEngine.Object.FindObjectsOfType<Obstacles>().Where(o => o.IsActive && o.Color != null))
+            {
+                Vector3 p = o.transform.position;
+                float distance = Mathf.Sqrt(p.x * p.x + p.y * p.y);
+                bool coming = !last.TryGetValue(o, out float before) || distance < before;
+                last[o] = distance;
+                if (coming && distance > 1.2f && distance < nearest) { nearest = distance; next = o; }
+            }
+            if (cooldown > 0) cooldown--;
+            if (next != null && cooldown == 0 && nearest < 4f)
+            {
+                Vector3 mine = GameObject.Find(next.Color == "blue" ? "ballBlue" : "ballOrange").transform.position;
+                float d = (AngleOf(next.transform.position) - AngleOf(mine) + 540f) % 360f - 180f;
+                if (Mathf.Abs(d) > 10f)
+                {
+                    host.Run(d < 0 ? "tap right" : "tap left");
+                    cooldown = 12;
+                    continue;
+                }
+            }
+            host.Wait(GameHost.FrameTime);
+        }
+    }
+
     public static List<string> Events()
     {
         return Analytics.Events.Select(e => e.Key).ToList();
