@@ -14,7 +14,7 @@ public static class Program
             {
                 Console.Write(host.Run(line));
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
             {
                 Console.WriteLine(e.Message);
             }

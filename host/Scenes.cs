@@ -399,7 +399,7 @@ public class Scenes
         Button("btn_signUp", ui.betaTesterSignupPopup.transform, b => b.SignUpBetaTester());
         Button("btn_close", ui.betaTesterSignupPopup.transform, b => b.CloseBetaTesterPopup());
 
-        GameOverDisplay display = Make("Score").AddComponent<Text>().gameObject.AddComponent<GameOverDisplay>();
+        GameOverDisplay display = Make("Result").AddComponent<Text>().gameObject.AddComponent<GameOverDisplay>();
         display.highscoreText = Label("Highscore", null);
         display.gamesPlayedText = Label("GamesPlayed", null);
         Make("ButtonLabel").AddComponent<Text>().gameObject.AddComponent<ButtonLabel>();

@@ -40,7 +40,7 @@ public class GameOverTests
         Assert.Equal(1, Advertisement.shown);
         Assert.Contains("ShowAd", Play.Events());
 
-        Assert.Equal("Score: " + score, Play.Text("Score"));
+        Assert.Equal("Score: " + score, Play.Text("Result"));
         Assert.Equal(": " + score, Play.Text("Highscore"));
         Assert.Equal(": 1", Play.Text("GamesPlayed"));
         Assert.Equal("watch ad", Play.Text("ContinueText"));

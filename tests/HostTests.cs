@@ -24,11 +24,18 @@ public class HostTests
         Assert.Equal("2", Play.Text("CountDown"));
         host.Run("wait 1");
         Assert.Equal("GO!", Play.Text("CountDown"));
+        float blue = GameObject.Find("ballBlue").transform.position.y;
+        host.Run("tap right");
+        host.Wait(0.3f);
+        Assert.Equal(-blue, GameObject.Find("ballBlue").transform.position.y, 2);
+        Play.AutoPlay(host, 20f, () => GameState.getInstance().getScore() >= 5);
+        Assert.Equal(4, Engine.ActiveScene);
+        Assert.Equal("5", Play.Text("Score"));
 
         Assert.True(Play.Until(host, 100f, () => Engine.ActiveScene != 4));
         string over = host.Run("wait 1");
         Assert.Contains("== Game Over ==", over);
-        Assert.Matches("Score: Score: \\d+", over);
+        Assert.Matches("Result: Score: \\d+", over);
         Assert.Contains("GamesPlayed: : 1", over);
     }
 }
