@@ -131,7 +131,7 @@ namespace UnityEngine
                 {
                     if (inv.target.IsDestroyed || inv.rate <= 0f) invokes.Remove(inv);
                     else inv.due += inv.rate;
-                    if (!inv.target.IsDestroyed) Call(inv.target, inv.method);
+                    if (!inv.target.IsDestroyed) Send(inv.target, inv.method);
                 }
             }
 
@@ -184,11 +184,6 @@ namespace UnityEngine
                     return;
                 }
             }
-        }
-
-        static void Call(MonoBehaviour target, string method)
-        {
-            Send(target, method);
         }
 
         internal static void Destroy(Object obj, float delay)
