@@ -116,7 +116,7 @@ namespace UnityEngine
                     if (!mb.IsDestroyed) Send(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in Behaviours().ToList())
+            foreach (MonoBehaviour mb in Behaviours())
                 if (mb.started && !mb.IsDestroyed && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "Update");
 
             foreach (Routine r in coroutines.ToList())
@@ -171,19 +171,24 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToList()) SendToHierarchy(child.gameObject, message);
         }
 
+        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
+
+        /// <summary>The message's method on the class or its nearest base class, looked up once per type.</summary>
+        static MethodInfo Message(Type type, string message, int arguments)
+        {
+            if (messages.TryGetValue((type, message, arguments), out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(mi => mi.Name == message && mi.GetParameters().Length == arguments);
+            return messages[(type, message, arguments)] = found;
+        }
+
         static void Send(Component target, string message, params object[] args)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(mi => mi.Name == message && mi.GetParameters().Length == args.Length);
-                if (m != null)
-                {
-                    try { m.Invoke(target, args); }
-                    catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
-                    return;
-                }
-            }
+            MethodInfo m = Message(target.GetType(), message, args.Length);
+            if (m == null) return;
+            try { m.Invoke(target, args); }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
         }
 
         internal static void Destroy(Object obj, float delay)
