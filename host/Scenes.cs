@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 public class Scenes
 {
     public const float PlayerBallDistance = 1f;
-    public const float BallRadius = 0.35f;
+    public const float BallRadius = 0.55f;
 
     /// <summary>The call each button object makes when clicked.</summary>
     public readonly Dictionary<GameObject, Action> OnClick = new Dictionary<GameObject, Action>();

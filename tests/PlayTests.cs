@@ -57,11 +57,12 @@ public class PlayTests
     public void NinetyDegreesTurnsByQuartersAndMeetsOnlyBallsOfItsDirection()
     {
         GameHost host = Play.Game("btn_90");
+        Assert.True(Position("ballBlue").y > 0.9f);
         Find<RhythmBallSpawner>().SpawnBall("left", "blue", false, string.Empty);
-        host.Wait(5f);
-        Assert.Equal(4, Engine.ActiveScene);
+        Assert.True(Play.Until(host, 5f, () => Engine.ActiveScene == 5));
         Assert.Equal(0, Score());
 
+        host = Play.Game("btn_90");
         Play.Go(host);
         Assert.Equal("sparks", GameModeManager.level);
         host.Run("tap right");
