@@ -107,16 +107,16 @@ namespace UnityEngine
                 }
             }
 
-            List<MonoBehaviour> unstarted;
-            while ((unstarted = Behaviours().Where(b => !b.started).ToList()).Count > 0)
+            IEnumerable<MonoBehaviour> behaviours;
+            while ((behaviours = Behaviours()).Any(b => !b.started))
             {
-                foreach (MonoBehaviour mb in unstarted)
+                foreach (MonoBehaviour mb in behaviours.Where(b => !b.started))
                 {
                     mb.started = true;
                     if (!mb.IsDestroyed) Send(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in behaviours)
                 if (mb.started && !mb.IsDestroyed && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "Update");
 
             foreach (Routine r in coroutines.ToList())
