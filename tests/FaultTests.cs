@@ -3,12 +3,11 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>The faults of the first commit that gave wrong results (shared/gaps.md section 4).</summary>
 public class FaultTests
 {
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
     [Fact]
     public void AClassicGameOfThirtyUnlocks90DegreesAndItsCounterShowsTheIcon()
     {

@@ -6,14 +6,11 @@ using UnityEngine.Advertisements;
 using UnityEngine.Analytics;
 using VoxelBusters.NativePlugins;
 using Xunit;
+using static Play;
 
 /// <summary>The jobs of the game over, sharing and saved progress, and the rules they rest on.</summary>
 public class GameOverTests
 {
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
-    static int Score() { return GameState.getInstance().getScore(); }
-
     /// <summary>Plays a run until the score reaches the given points, then lets it end.</summary>
     static int Lose(GameHost host, int points)
     {

@@ -101,6 +101,16 @@ static class Play
         }
     }
 
+    public static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    public static int Score()
+    {
+        return GameState.getInstance().getScore();
+    }
+
     public static List<string> Events()
     {
         return Analytics.Events.Select(e => e.Key).ToList();

@@ -28,7 +28,7 @@ public class HostTests
         host.Run("tap right");
         host.Wait(0.3f);
         Assert.Equal(-blue, GameObject.Find("ballBlue").transform.position.y, 2);
-        Play.AutoPlay(host, 20f, () => GameState.getInstance().getScore() >= 5);
+        Play.AutoPlay(host, 20f, () => Play.Score() >= 5);
         Assert.Equal(4, Engine.ActiveScene);
         Assert.Equal("5", Play.Text("Score"));
 

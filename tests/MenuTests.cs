@@ -5,12 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
 using Xunit;
+using static Play;
 
 /// <summary>The jobs of the menus and the device services.</summary>
 public class MenuTests
 {
-    static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-
     static string Sprite(string button) { return GameObject.Find(button).GetComponent<Image>().sprite.name; }
 
     static int OneShots(string clip)

@@ -3,17 +3,14 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>The jobs of play in the four modes, and the rules they rest on.</summary>
 public class PlayTests
 {
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
     static Vector3 Position(string name) { return GameObject.Find(name).transform.position; }
 
     static List<RhythmBall> Flying() { return Object.FindObjectsOfType<RhythmBall>().Where(b => b.IsActive).ToList(); }
-
-    static int Score() { return GameState.getInstance().getScore(); }
 
     [Fact]
     public void ClassicSendsBallsFromAboveAndBelowThatTheRightColourCatches()
