@@ -59,8 +59,9 @@ public class GCMManager : MonoBehaviour{
         analyticsHelper = FindObjectOfType<AnalyticsHelper>();
 
         NPBinding.NotificationService.RegisterForRemoteNotifications();
-        // The first reminder fires one second after start and then repeats once a day; it is
-        // scheduled again on each Start.
+        // The first reminder fires one second after start and then repeats once a day; the one
+        // an earlier Start scheduled is cancelled first, so only one stays.
+        NPBinding.NotificationService.CancelAllLocalNotification();
         CrossPlatformNotification _notification = CreateNotification(1L, eNotificationRepeatInterval.DAY);
         NPBinding.NotificationService.ScheduleLocalNotification(_notification);
     }

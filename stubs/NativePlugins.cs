@@ -14,9 +14,9 @@ namespace VoxelBusters.NativePlugins
         public static GameServices GameServices { get; private set; } = new GameServices();
         public static Sharing Sharing { get; private set; } = new Sharing();
 
+        /// <summary>The device keeps the local notifications scheduled by an earlier launch.</summary>
         internal static void Reset()
         {
-            NotificationService = new NotificationService();
             GameServices = new GameServices();
             Sharing = new Sharing();
             NotificationService.ClearEvents();
@@ -68,6 +68,11 @@ namespace VoxelBusters.NativePlugins
         public void ScheduleLocalNotification(CrossPlatformNotification notification)
         {
             Scheduled.Add(notification);
+        }
+
+        public void CancelAllLocalNotification()
+        {
+            Scheduled.Clear();
         }
 
         /// <summary>The device delivers every scheduled notification to the running game.</summary>

@@ -39,6 +39,9 @@ public class MenuTests
         Assert.InRange((reminder.FireDate - DateTime.Now).TotalSeconds, -10, 1);
         Assert.Contains("Sign-in", Play.Events());
         Assert.NotEqual(angle, GameObject.Find("Player").transform.eulerAngles.z);
+
+        Play.Menu();
+        Assert.Single(NPBinding.NotificationService.Scheduled);
     }
 
     [Fact]
