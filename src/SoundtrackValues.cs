@@ -423,7 +423,7 @@ public class SoundtrackValues : MonoBehaviour {
 				s = change (difficultyLevel, true);
 				count = 1;
 			} else if (c == 'd') {
-				s = change (difficultyLevel, true);
+				s = change (difficultyLevel, false);
 				count = 1;
 			} else if (c == 's') {
 				s = "s" + ( colorBlue ? "2" : "3" );

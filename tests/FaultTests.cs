@@ -69,7 +69,7 @@ public class FaultTests
     }
 
     [Fact]
-    public void NinetyDegreeValuesAtDifficultyThreeHoldNoPatternLetterB()
+    public void NinetyDegreeValuesHoldNoPatternLetterBAndTurnDownOnD()
     {
         GameHost host = Play.Menu();
         host.Wait(2);
@@ -77,5 +77,7 @@ public class FaultTests
         for (int round = 0; round < 20; round++)
             for (int loop = 0; loop < 8; loop++)
                 Assert.DoesNotContain('b', values.GetValues("sparks", loop, 3));
+        // Sparks loop 3 opens on a 'd' slot: at difficulty 1 it turns down, one quarter.
+        Assert.Matches("^n[23]0", new string(values.GetValues("sparks", 3, 1)));
     }
 }
