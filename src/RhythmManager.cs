@@ -145,7 +145,7 @@ public class RhythmManager : MonoBehaviour
 				}
 				// 4 = switch color and spawn ball
 				else if(num == 4) {
-					// Uses the stored colour rather than switching it, despite the digit's label.
+					color = color.Equals("blue") ? "orange" : "blue";
 					SpawnBall(side, color, superBeat, nextToSpawn);
 				}
 				else {	
@@ -425,7 +425,7 @@ public class RhythmManager : MonoBehaviour
 		bool validComboCount = cm.multiplier < 8;
 		// Powerups are blocked on super beats, while a mode switch is pending, before the first
 		// collection, and once the multiplier reaches 8.
-		return !superBeat && nextGameMode.Equals(string.Empty) && firstIndexRead && validComboCount;
+		return !superBeat && gameModeSet && firstIndexRead && validComboCount;
 	}
 
 }

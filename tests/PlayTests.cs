@@ -139,6 +139,15 @@ public class PlayTests
         Assert.True(PlayerPrefsManager.getInstance().GetHighscore("mixed") >= score);
         Assert.Equal(0, PlayerPrefsManager.getInstance().GetHighscore("classic"));
         Assert.Contains("gameOvermixed", Play.Events());
+
+        // After a mode switch, combo power-ups come again (seed 6: one comes within 5 s).
+        host = Play.Game("btn_mixed");
+        Random.InitState(6);
+        Play.Go(host);
+        Play.AutoPlay(host, 30f, () => GameModeManager.currentGameMode != "classic");
+        List<ComboPowerup> before = Object.FindObjectsOfType<ComboPowerup>().ToList();
+        Play.AutoPlay(host, 5f, () => Object.FindObjectsOfType<ComboPowerup>().Except(before).Any());
+        Assert.NotEmpty(Object.FindObjectsOfType<ComboPowerup>().Except(before));
     }
 
     [Fact]
