@@ -290,13 +290,14 @@ public class PlayerPrefsManager : MonoBehaviour {
 		new_gp = new_gp + 1;
 		gamesPlayed [index] = new_gp;
 
-		// Each game uses up one play; once the counter reaches 0 the mode is no longer playable.
+		// Each game uses up one play; once the counter reaches 0 the mode is no longer playable,
+		// unless it is unlocked.
 		if (playableCounter [index] > 0) {
 			SetPlayableCounter (gameMode, -1);		
 		}
 
 		if (playableCounter [index] == 0) {
-			isPlayable [index] = false;		
+			isPlayable [index] = unlockedLevel [index];		
 		}
 
         ZPlayerPrefs.SetInt (Values.PLAYERPREFS_GAMESPLAYED + gameMode, new_gp);

@@ -166,6 +166,10 @@ public class GameOverTests
         Assert.True(prefs.GetPlayable(1));
         prefs.AddGamesPlayed("TapNHold");
         Assert.Equal(0, prefs.GetPlayableCounter("TapNHold"));
+
+        prefs.UnlockNewLevel("TapNHold");
+        prefs.AddGamesPlayed("TapNHold");
+        Assert.True(prefs.GetPlayable(3));
     }
 
     [Fact]
