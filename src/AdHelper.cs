@@ -9,7 +9,7 @@ public class AdHelper : MonoBehaviour
 
     public string gameModeToReward = "";
 
-    AdHelper instance;
+    static AdHelper instance;
 
     // Use this for initialization
     void Start()
