@@ -29,7 +29,7 @@ namespace UnityEngine
         public static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
         public static int ActiveScene { get; private set; }
 
-        /// <summary>Clears every object, timer and service stand-in, as a fresh start of the player.</summary>
+        /// <summary>Clears every object, timer and service stand-in, as a fresh start of the player; the device keeps its scheduled notifications.</summary>
         public static void Reset()
         {
             foreach (GameObject go in live) go.destroyed = true;
