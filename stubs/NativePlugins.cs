@@ -10,7 +10,7 @@ namespace VoxelBusters.NativePlugins
 {
     public static class NPBinding
     {
-        public static NotificationService NotificationService { get; private set; } = new NotificationService();
+        public static NotificationService NotificationService { get; } = new NotificationService();
         public static GameServices GameServices { get; private set; } = new GameServices();
         public static Sharing Sharing { get; private set; } = new Sharing();
 
