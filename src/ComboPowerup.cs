@@ -110,7 +110,7 @@ public class ComboPowerup : Obstacles {
     private void SetParticles(string color)
     {
         ParticleSystem.MainModule mainModule = ChildParticleSystem.GetComponent<ParticleSystem>().main;
-        mainModule.startColor = color.Equals("blue") ? (ParticleSystem.MinMaxGradient)Values.COLOR_CYAN : (ParticleSystem.MinMaxGradient)Values.COLOR_ORANGE;
+        mainModule.startColor = color.Equals("blue") ? Values.COLOR_CYAN : Values.COLOR_ORANGE;
     }
 
     public void StartParticles()

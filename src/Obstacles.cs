@@ -111,19 +111,19 @@ public abstract class Obstacles : MonoBehaviour
         switch (side)
         {
             case "up":
-                transform.position = new Vector3(0, ((float)6.5) * factor);
+                transform.position = new Vector3(0, Values.INGAME_MINRADIUS * factor);
                 direction = "vertical";
                 break;
             case "right":
-                transform.position = new Vector3(((float)6.5) * factor, 0);
+                transform.position = new Vector3(Values.INGAME_MINRADIUS * factor, 0);
                 direction = "horizontal";
                 break;
             case "down":
-                transform.position = new Vector3(0, -((float)6.5) * factor);
+                transform.position = new Vector3(0, -Values.INGAME_MINRADIUS * factor);
                 direction = "vertical";
                 break;
             case "left":
-                transform.position = new Vector3(-((float)6.5) * factor, 0);
+                transform.position = new Vector3(-Values.INGAME_MINRADIUS * factor, 0);
                 direction = "horizontal";
                 break;
             default:
@@ -139,8 +139,8 @@ public abstract class Obstacles : MonoBehaviour
     protected void SetPosition(int angle, float factor)
     {
         //Convert angle to radiant; Get x and y pos with sine and cosine
-        float yPos = Mathf.Sin((90-angle) * Mathf.Deg2Rad) * 6.5f * factor;
-        float xPos = Mathf.Cos((90-angle) * Mathf.Deg2Rad) * 6.5f * factor;
+        float yPos = Mathf.Sin((90-angle) * Mathf.Deg2Rad) * Values.INGAME_MINRADIUS * factor;
+        float xPos = Mathf.Cos((90-angle) * Mathf.Deg2Rad) * Values.INGAME_MINRADIUS * factor;
 
         transform.position = new Vector3(xPos, yPos);
 

@@ -33,7 +33,7 @@ public class ProgressBar : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        value = (float)GameState.getInstance().getScore()/(float)goal;
+        value = (float)GameState.getInstance().getScore()/goal;
         // The fill is capped at 1. The Center recolor below needs the score to equal the goal
         // exactly, for example 30 out of 30, so jumping past the goal skips it.
         img.fillAmount = value <= 1? value : 1;

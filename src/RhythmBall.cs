@@ -156,7 +156,7 @@ public class RhythmBall : Obstacles
             {
                 glowSpriteRenderer = sr;
                 // Glow is cyan or orange at 50% alpha.
-                glowSpriteRenderer.color = color.Equals("blue") ? new Color(47 / 255f, 242 / 255f, 244 / 255f, 0.5f) : new Color(243 / 255f, 146 / 255f, 0, 0.5f);
+                glowSpriteRenderer.color = color.Equals("blue") ? Values.COLOR_CYAN_50 : Values.COLOR_ORANGE_50;
             }
         }
     }
@@ -164,7 +164,7 @@ public class RhythmBall : Obstacles
     private void SetParticles(string color)
     {
         ParticleSystem.MainModule mainModule = ChildParticleSystem.GetComponent<ParticleSystem>().main;
-        mainModule.startColor = color.Equals("blue") ? (ParticleSystem.MinMaxGradient)Values.COLOR_CYAN : (ParticleSystem.MinMaxGradient)Values.COLOR_ORANGE;
+        mainModule.startColor = color.Equals("blue") ? Values.COLOR_CYAN : Values.COLOR_ORANGE;
     }
 
     private void Collect(Vector3 pos, bool validCollision)

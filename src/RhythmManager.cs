@@ -255,7 +255,7 @@ public class RhythmManager : MonoBehaviour
 		// 1.5% chance to spawn powerups on desired sides
 		float value = UnityEngine.Random.Range(0.0f, 1.0f);
 		// About 1.5% of eligible spawns become a combo powerup instead of the ball.
-		if(PowerUpPossible() && value < 0.015f) {
+		if(PowerUpPossible() && value < Values.INGAME_POWERUP_PROBABILITY) {
 			SpawnComboPowerup(side);
 		}
 		else
@@ -265,7 +265,7 @@ public class RhythmManager : MonoBehaviour
 	void SpawnBall(int angle, string color, bool superBeat, string nextGameMode) {
 		// 1.5% chance to spawn powerups on desired angles
 		float value = UnityEngine.Random.Range(0.0f, 1.0f);
-		if(PowerUpPossible() && value < 0.015f) {
+		if(PowerUpPossible() && value < Values.INGAME_POWERUP_PROBABILITY) {
 			SpawnComboPowerup(angle);
 		}
 		else
