@@ -102,9 +102,6 @@ public class GameManager : MonoBehaviour
         // run at normal speed.
         Time.timeScale = 1f;
         FindObjectOfType<LevelManager>().LoadLevel("Game Over", timeBeforeChangingScene);
-
-        PlayerControl player = FindObjectOfType<PlayerControl>();
-        
     }
 
     public void SpawnPowerUp()
@@ -115,7 +112,7 @@ public class GameManager : MonoBehaviour
         float rand = Random.Range(0f, 1f);
         // Even split between spawning above (y = 6) and below (y = -6).
         Vector3 position = rand <= 0.5 ? new Vector3(0, 6, 0) : new Vector3(0, -6, 0);
-        GameObject instance = Instantiate(powerUp, position, Quaternion.identity);
+        Instantiate(powerUp, position, Quaternion.identity);
     }
 
     public void SlowMotion(float duration)

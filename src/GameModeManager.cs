@@ -32,7 +32,6 @@ public class GameModeManager : MonoBehaviour {
 			mixed = true;
 		}
 
-		GameState gameState = GameState.getInstance ();
 		PlayerControl player = FindObjectOfType<PlayerControl> ();
 		GameManager gameManager = FindObjectOfType<GameManager> ();
 		
@@ -74,7 +73,6 @@ public class GameModeManager : MonoBehaviour {
 		gameModeSpawn = gameMode;
 		level = selectedLevel;
 
-		GameState gameState = GameState.getInstance ();
 		SetGameMode (selectedGameMode);
 		// The level must be set before the soundtrack is picked, because it is chosen by level.
 		FindObjectOfType<SoundManager> ().SetSoundtrack (level);
@@ -102,15 +100,13 @@ public class GameModeManager : MonoBehaviour {
 	public static string GetGameMode() {
 		// Scores and leaderboards for a mixed run are filed under "mixed" rather than the mode in
 		// play.
-		string gameMode = mixed ? "mixed" : currentGameMode;
-		return gameMode;
+		return mixed ? "mixed" : currentGameMode;
 	}
 
 	private string GetRandomGameMode() {
 		// Random.Range with ints leaves out the upper bound, so this gives 1, 2 or 3.
 		int rand = Random.Range(1, 3 + 1);
-		string gameMode = Values.IntToGameMode(rand);
-		return gameMode;
+		return Values.IntToGameMode(rand);
 	}
         
 	private void LogInfos () {

@@ -90,8 +90,6 @@ public class GameState {
 		DifficultyLevel = 1;
 		score = 0;
 
-		PlayerControl player = UnityEngine.Object.FindObjectOfType<PlayerControl>();
-
 		Debug.Log("GAME STATE RESET");
 
 

@@ -27,8 +27,6 @@ public class LevelManager : MonoBehaviour
         // until then.
         Invoke("LoadLevel", delay);
 
-        GameState state = GameState.getInstance();
-        int sessionScore = PlayerPrefs.GetInt("totalScoreSessionGen");
         if(levelToLoad.Equals("Game Over")) {
             AdHelper ad = FindObjectOfType<AdHelper>();
             PlayerPrefsManager prefs = PlayerPrefsManager.getInstance();

@@ -120,8 +120,7 @@ public class LoopManager : MonoBehaviour
         loopSoundtrackCounter++;
         int index = Sequence[loopSoundtrackCounter];
         // Same offset of one as in GetNextValues: matrix index 1 maps to clip 0.
-        AudioClip clip = GetAudioClips(soundtrack)[index - 1];
-        return clip;
+        return GetAudioClips(soundtrack)[index - 1];
     }
 
 
@@ -129,8 +128,7 @@ public class LoopManager : MonoBehaviour
     int ChoosePossibility(List<int> possibilities)
     {
         int randomIndex = Random.Range(0, possibilities.Count);
-        int chosenLoop = possibilities[randomIndex];
-        return chosenLoop;
+        return possibilities[randomIndex];
     }
 
     void LogPossibilities(List<int> list)

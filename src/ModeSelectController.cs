@@ -27,7 +27,6 @@ public class ModeSelectController : MonoBehaviour
         buttons[3] = GameObject.Find("btn_mixed");
 
         string gameMode = GameModeManager.GetGameMode();
-        PlayerPrefsManager pref = PlayerPrefsManager.getInstance();
 
         int index_game_mode = Values.GameModeToInt(gameMode);
         Select(index_game_mode);
@@ -41,11 +40,9 @@ public class ModeSelectController : MonoBehaviour
     {
         currentSelected = selected;
 
-        string gameMode = Values.IntToGameMode(selected);
-        GameState gameState = GameState.getInstance();
-        string tutoLvName = Values.GameModeToString(selected);
+        string gameMode = Values.GameModeToString(selected);
         GameModeManager gmm = FindObjectOfType<GameModeManager>();
-        gmm.SetGameMode(tutoLvName);
+        gmm.SetGameMode(gameMode);
 
         if (!start)
         {
@@ -72,14 +69,6 @@ public class ModeSelectController : MonoBehaviour
             FindObjectOfType<AnalyticsHelper>().AnalyticsGameModeSwitched();
         }
         SetColors(selected);
-
-        PlayerPrefsManager pref = PlayerPrefsManager.getInstance();
-
-        bool nextIsPlayable = false;
-        if (selected < 4)
-        {
-            nextIsPlayable = pref.GetUnlockedLevel(Values.GameModeToString(selected + 1));
-        }
 
         start = false;
     }
@@ -160,10 +149,9 @@ public class ModeSelectController : MonoBehaviour
             string mode;
             if (playable || unlocked)
             {
-                bool isCurrent = false;
                 // The mode matching latestLevel is highlighted orange, as long as it is playable
                 // or unlocked.
-                isCurrent = (pref.latestLevel == (i + 1));
+                bool isCurrent = (pref.latestLevel == (i + 1));
                 if (isCurrent)
                 {
                     mode = "orange";

@@ -67,17 +67,13 @@ public abstract class Obstacles : MonoBehaviour
     /// </summary>
     protected float GetSpeed()
     {
-        string gameMode = GameModeManager.GetGameMode();
-        float speedMultiplicator = 0.35f;
-
-        return speedMultiplicator;
+        return 0.35f;
     }
 
     protected float GetAngle()
     {
         // Degrees clockwise from straight up: (0,1) gives 0, (1,0) gives 90.
-        float angle = 90 - Mathf.Atan2(transform.position.y, transform.position.x) / Mathf.PI * 180;
-        return angle;
+        return 90 - Mathf.Atan2(transform.position.y, transform.position.x) / Mathf.PI * 180;
     }
 
     /// <summary>

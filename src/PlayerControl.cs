@@ -240,15 +240,12 @@ public class PlayerControl : MonoBehaviour
     /// </summary>
     bool positionOverlapping()
     {
-        bool returnVal = false;
-
         if (Input.GetMouseButton(0))
         {
             Vector2 mousePos = Input.mousePosition;
             float width = Screen.width;
             float height = Screen.height;
             bool posLeftUp = mousePos.x < width * 0.2 && mousePos.y > height * 0.875;
-            returnVal = mousePos.x < width * 0.5f;
 
             GameManager gameManager = FindObjectOfType<GameManager>();
             bool gameIsPaused = gameManager.Paused;

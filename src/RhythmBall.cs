@@ -148,15 +148,13 @@ public class RhythmBall : Obstacles
     private void SetGlow(string color)
     {
         SpriteRenderer[] arr = GetComponentsInChildren<SpriteRenderer>();
-        SpriteRenderer glowSpriteRenderer;
 
         foreach (SpriteRenderer sr in arr)
         {
             if (sr.tag.Equals("GlowSprite"))
             {
-                glowSpriteRenderer = sr;
                 // Glow is cyan or orange at 50% alpha.
-                glowSpriteRenderer.color = color.Equals("blue") ? Values.COLOR_CYAN_50 : Values.COLOR_ORANGE_50;
+                sr.color = color.Equals("blue") ? Values.COLOR_CYAN_50 : Values.COLOR_ORANGE_50;
             }
         }
     }

@@ -111,23 +111,19 @@ public class RhythmBallSpawner : MonoBehaviour
     /// </summary>
     public void SetInactive(GameObject obj)
     {
-        List<GameObject> collection = null;
         if (obj.GetComponent<ComboObstacles>())
         {
-            collection = comboItems;
             // Throws ArgumentOutOfRangeException if the list is empty.
             comboItems.Remove(comboItems[0]);
         }
         else if (obj.GetComponent<RhythmBall>())
         {
-            collection = activeBalls;
           
                 activeBalls.Remove(activeBalls[0]);
 
         }
         else if (obj.GetComponent<ComboPowerup>())
         {
-            collection = powerups;
             powerups.Remove(powerups[0]);
         }
     }

@@ -50,10 +50,8 @@ public class RhythmManager : MonoBehaviour
     void Beat()
     {	
 		// get all required values and increase counter for next beat
-		GameState gameState = GameState.getInstance();
 		string currentGameMode = GameModeManager.currentGameMode;
 		string gameModeSpawn = GameModeManager.gameModeSpawn;
-		bool mixedVersion = GameModeManager.mixed;
         // The symbol is read before advancing, so the last symbol of a loop is still handled after
         // the next loop's values are loaded.
         char val = values[currentBeat];

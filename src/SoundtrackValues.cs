@@ -80,8 +80,7 @@ public class SoundtrackValues : MonoBehaviour {
 			Debug.Log ("NEXT GAME MODE: " + GameModeManager.GetNextGameMode());
 			string r = getAfterGlowValues( index, l, difficultyLevel );
 			Debug.Log ("VALUE STRING: " + r);
-			char[] result = DecodeMusicData( r );
-			return result;
+			return DecodeMusicData( r );
 		}
 	}
 
@@ -529,7 +528,6 @@ public class SoundtrackValues : MonoBehaviour {
 	private string change(int difficultyLevel, bool up){
 		// Returns only 1 or 2, chosen with equal chance.
 		int choice = UnityEngine.Random.Range(1, 3);
-		bool gameIsRunning = GameObject.FindObjectOfType<GameManager> ().GameIsRunning;
 		if (choice == 1) {
 			// At level 1 the prefix is always added. Otherwise it appears when Range(0,11) < 10 −
 			// level, which at level 3 is 7 chances in 11.
