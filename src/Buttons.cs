@@ -95,8 +95,8 @@ public class Buttons : MonoBehaviour
 
     public void Retry()
     {
-        int gameMode = FindObjectOfType<ModeSelectController>().currentSelected;
-        LoadGame(gameMode);
+        int selected = FindObjectOfType<ModeSelectController>().currentSelected;
+        LoadGame(selected);
     }
 
     public void home()
@@ -127,17 +127,17 @@ public class Buttons : MonoBehaviour
 
         // This is the build index of the scene that was loaded, which is what the scene == 2 check
         // below compares against.
-        int sc = Application.loadedLevel;
+        int scene = Application.loadedLevel;
 
         if (IsPlayable(selected))
         {
-            FindObjectOfType<GameModeManager>().SetLevel(selected, sc, tutorial);
+            FindObjectOfType<GameModeManager>().SetLevel(selected, scene, tutorial);
             soundManager.PlayButtonSound();
             soundManager.PlaySwipeSound();
             levelManager.LoadLevel("Game", 1f);
             return;
         }
-        else if (sc == 2)
+        else if (scene == 2)
         {
             UIHandler ui = FindObjectOfType<UIHandler>();
             ui.ShowAdDialog();

@@ -69,7 +69,7 @@ public class PlayerControl : MonoBehaviour
 
         // True while the top-left corner is pressed or the game is paused, which blocks the click
         // and hold rotations below.
-        bool needMouseClickPos = positionOverlapping();
+        bool overlapping = positionOverlapping();
         // A press on the left half turns counter-clockwise and the right half turns clockwise.
         // With no input, getSide reports left.
         bool leftSide = getSide() == Values.SIDE.left;
@@ -78,11 +78,11 @@ public class PlayerControl : MonoBehaviour
         bool gameIsPaused = gameManager.Paused;
 
         string activeScene = SceneManager.GetActiveScene().name;
-        bool onDownClick = activeScene.Equals("Game") && !needMouseClickPos && hasStarted && !transition && defaultRotation && !gameIsPaused;
-        bool doClockWiseClick = onDownClick && mouseButtonDown;
+        bool onDownClick = activeScene.Equals("Game") && !overlapping && hasStarted && !transition && defaultRotation && !gameIsPaused;
+        bool doClickRotation = onDownClick && mouseButtonDown;
 
-        bool onHoldClick = activeScene.Equals("Game") && !needMouseClickPos && hasStarted && !transition && defaultRotation && !gameIsPaused;
-        bool doClockwiseHold = onHoldClick && mouseButtonHeld;
+        bool onHoldClick = activeScene.Equals("Game") && !overlapping && hasStarted && !transition && defaultRotation && !gameIsPaused;
+        bool doHoldRotation = onHoldClick && mouseButtonHeld;
 
         //START: accelerate to start position
         if (rotationLoop || (!defaultRotation && gameScene))
@@ -108,7 +108,7 @@ public class PlayerControl : MonoBehaviour
         }
 
         //CLICK ACTIONS
-        if (doClockWiseClick)
+        if (doClickRotation)
         {
             if (gameMode.Equals("90Degrees") || gameMode.Equals("classic"))
             {
@@ -121,7 +121,7 @@ public class PlayerControl : MonoBehaviour
             }
         }
 
-        if (doClockwiseHold)
+        if (doHoldRotation)
         {
             if (gameMode.Equals("TapNHold"))
             {

@@ -147,9 +147,9 @@ public class RhythmBall : Obstacles
 
     private void SetGlow(string color)
     {
-        SpriteRenderer[] arr = GetComponentsInChildren<SpriteRenderer>();
+        SpriteRenderer[] spriteRenderers = GetComponentsInChildren<SpriteRenderer>();
 
-        foreach (SpriteRenderer sr in arr)
+        foreach (SpriteRenderer sr in spriteRenderers)
         {
             if (sr.tag.Equals("GlowSprite"))
             {

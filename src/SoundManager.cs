@@ -35,7 +35,7 @@ public class SoundManager : MonoBehaviour
     string soundtrack = string.Empty;
     AudioClip currentClip;
 
-    LoopManager soundtrackmanager;
+    LoopManager loopManager;
 
     /// <summary>
     /// Sources are created in Awake so other objects can call SetMusic from their Start.
@@ -73,7 +73,7 @@ public class SoundManager : MonoBehaviour
         countDownSound.clip = countdown;
         countDownSound.volume = 0.8f;
 
-        soundtrackmanager = FindObjectOfType<LoopManager>();
+        loopManager = FindObjectOfType<LoopManager>();
     }
 
     void Start()
@@ -112,7 +112,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void SetLoop(){
         
-        currentClip = soundtrackmanager.GetNextClip(soundtrack);
+        currentClip = loopManager.GetNextClip(soundtrack);
         musicSrc.clip = currentClip;
         musicSrc.Play();
         StartCoroutine(SetNextLoop(soundtrack));
