@@ -1,5 +1,5 @@
-// Stand-in for the Unity player's scene and prefab files: builds in code the objects that
-// shared/scenes.md lists, with blank placeholder art and silent clips, and wires each button to
+// Stand-in for the Unity player's scene and prefab files: builds in code the objects of the six
+// scenes and of the prefabs, with blank placeholder art and silent clips, and wires each button to
 // the call that Unity's Button.onClick would make.
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>The faults of the first commit that gave wrong results (shared/gaps.md section 4).</summary>
+/// <summary>Rules that once gave wrong results: the next mode's unlock, the mode buttons' colours, the ad and
+/// messaging analytics, and the turns of the 90Degrees values.</summary>
 public class FaultTests
 {
     [Fact]

@@ -8,7 +8,7 @@ using VoxelBusters.NativePlugins;
 using Xunit;
 using static Play;
 
-/// <summary>The jobs of the game over, sharing and saved progress, and the rules they rest on.</summary>
+/// <summary>The game over, sharing and saved progress, and the rules they rest on.</summary>
 public class GameOverTests
 {
     /// <summary>Plays a run until the score reaches the given points, then lets it end.</summary>

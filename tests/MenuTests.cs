@@ -7,7 +7,7 @@ using VoxelBusters.NativePlugins;
 using Xunit;
 using static Play;
 
-/// <summary>The jobs of the menus and the device services.</summary>
+/// <summary>The menus and the device services.</summary>
 public class MenuTests
 {
     static string Sprite(string button) { return GameObject.Find(button).GetComponent<Image>().sprite.name; }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>The jobs of play in the four modes, and the rules they rest on.</summary>
+/// <summary>Play in the four modes, and the rules it rests on.</summary>
 public class PlayTests
 {
     static Vector3 Position(string name) { return GameObject.Find(name).transform.position; }
